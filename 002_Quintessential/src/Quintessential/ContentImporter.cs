@@ -1,0 +1,9 @@
+namespace Quintessential
+{
+    /// <summary>
+    /// An empty type with no members.
+    /// </summary>
+    public class ContentImporter
+    {
+    }
+}
