@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using System.Collections.Generic;
 using System;
+using Microsoft.Xna.Framework.Content;
 using Quintessential;
 
 namespace QuintessentialLib
@@ -9,6 +10,7 @@ namespace QuintessentialLib
 	public class Library
 	{
 		private readonly Random _random = new Random();
+		[ContentSerializer(ElementName = "CardNames")]
 		private readonly Dictionary<string, int> _library = new Dictionary<string, int>();
 		public List<Card> Cards { get; private set; } = new List<Card>();
 		public Dictionary<string, int> CardNames => _library;
