@@ -66,69 +66,59 @@ namespace Quintessential.GameStates
             {
                 Deck = Deck.Load(Game1.CardCollection,0);
                 SetDeck();
-                _manager.PopState();
             }
             if (Xin.CheckKeyRelease(Keys.D1)
                 && _slots[1] != null)
             {
                 Deck = Deck.Load(Game1.CardCollection, 1);
-                _manager.PopState();
                 SetDeck();
             }
             if (Xin.CheckKeyRelease(Keys.D2)
                 && _slots[2] != null)
             {
                 Deck = Deck.Load(Game1.CardCollection, 2);
-                _manager.PopState();
                 SetDeck();
             }
             if (Xin.CheckKeyRelease(Keys.D3)
                 && _slots[3] != null)
             {
                 Deck = Deck.Load(Game1.CardCollection, 3);
-                _manager.PopState();
                 SetDeck();
             }
             if (Xin.CheckKeyRelease(Keys.D4)
                 && _slots[4] != null)
             {
                 Deck = Deck.Load(Game1.CardCollection, 4);
-                _manager.PopState();
                 SetDeck();
             }
             if (Xin.CheckKeyRelease(Keys.D5)
                 && _slots[5] != null)
             {
                 Deck = Deck.Load(Game1.CardCollection, 5);
-                _manager.PopState();
                 SetDeck();
             }
             if (Xin.CheckKeyRelease(Keys.D6)
                 && _slots[6] != null)
             {
                 Deck = Deck.Load(Game1.CardCollection, 6);
-                _manager.PopState();
                 SetDeck();
             }
             if (Xin.CheckKeyRelease(Keys.D7)
                 && _slots[7] != null)
             {
                 Deck = Deck.Load(Game1.CardCollection, 7);
-                _manager.PopState();
                 SetDeck();
             }
             if (Xin.CheckKeyRelease(Keys.D8)
                 && _slots[8] != null)
             {
                 Deck = Deck.Load(Game1.CardCollection, 8);
-                _manager.PopState();
                 SetDeck();
             }
             if (Xin.CheckKeyRelease(Keys.D9)
                 && _slots[9] != null)
             {
                 Deck = Deck.Load(Game1.CardCollection, 9);
-                _manager.PopState();
                 SetDeck();
             }
             // A mouse click loads the hovered slot. The null check stops a click on an empty row

@@ -59,11 +59,11 @@ public class SelectCardState : BaseGameState
         if (Xin.CheckKeyRelease(Keys.Right) || _rightDestination.Scale(Settings.Scale).Contains(Xin.MouseAsPoint) && Xin.CheckMouseReleased(MouseButton.Left))
         {
             _page += 1;
-            // Clamps to Count / 5, so 10 cards allow page 2, which shows nothing. 12 cards give
-            // pages 0 to 2.
-            if (_page > _library.Cards.Count / 5)
+            // Clamps to (Count - 1) / 5, so 10 cards give pages 0 and 1, and 12 cards pages 0
+            // to 2.
+            if (_page > (_library.Cards.Count - 1) / 5)
             {
-                _page = _library.Cards.Count / 5;
+                _page = (_library.Cards.Count - 1) / 5;
             }
             // Returning here stops the same click from also picking a card.
             return;

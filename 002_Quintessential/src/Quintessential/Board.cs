@@ -239,7 +239,7 @@ namespace Quintessential
             // Matching rule, all four sides: every neighbour's facing edge equals the placed
             // card's edge. Every side that matches is flipped and then recursively checked as a
             // new source, which lets captures chain.
-            if (y > 0 && Cells[x, y - 1].Card != null && Cells[x, y - 1].Card.Values[2] == c.Card.Values[0] && Cells[x, y - 1].Owner != owner && Cells[x, y - 1].Owner != Owner.None && y < 4 && Cells[x, y + 1].Card != null && Cells[x, y + 1].Card.Values[0] == c.Card.Values[2] && Cells[x, y + 1].Owner != owner && Cells[x, y + 1].Owner != Owner.None && x > 0 && Cells[x - 1, y].Card != null && Cells[x - 1, y].Card.Values[3] == c.Card.Values[1] && Cells[x - 1, y].Owner != owner && Cells[x - 1, y].Owner != Owner.None && x < 4 && Cells[x + 1, y].Card != null && Cells[x + 1, y].Card.Values[1] == c.Card.Values[3] && Cells[x + 1, y].Owner != owner && Cells[x + 1, y].Owner != Owner.None)
+            if (y > 0 && Cells[x, y - 1].Card != null && Cells[x, y - 1].Card.Values[2] == c.Card.Values[0] && Cells[x, y - 1].Owner != owner && Cells[x, y - 1].Owner != Owner.None && y < 4 && Cells[x, y + 1].Card != null && Cells[x, y + 1].Card.Values[0] == c.Card.Values[2] && Cells[x, y + 1].Owner != owner && Cells[x, y + 1].Owner != Owner.None && x > 0 && Cells[x - 1, y].Card != null && Cells[x - 1, y].Card.Values[1] == c.Card.Values[3] && Cells[x - 1, y].Owner != owner && Cells[x - 1, y].Owner != Owner.None && x < 4 && Cells[x + 1, y].Card != null && Cells[x + 1, y].Card.Values[3] == c.Card.Values[1] && Cells[x + 1, y].Owner != owner && Cells[x + 1, y].Owner != Owner.None)
             {
                 Cells[x, y - 1].Owner = owner;
                 Cells[x, y + 1].Owner = owner;
@@ -256,7 +256,7 @@ namespace Quintessential
             // The blocks from here to the sum rules repeat the matching rule for each set of three
             // sides, then each pair. When a larger set matches, a later smaller set sees those
             // cells already owned and skips them.
-            if (y < 4 && Cells[x, y + 1].Card != null && Cells[x, y + 1].Card.Values[0] == c.Card.Values[2] && Cells[x, y + 1].Owner != owner && Cells[x, y + 1].Owner != Owner.None && x > 0 && Cells[x - 1, y].Card != null && Cells[x - 1, y].Card.Values[3] == c.Card.Values[1] && Cells[x - 1, y].Owner != owner && Cells[x - 1, y].Owner != Owner.None && x < 4 && Cells[x + 1, y].Card != null && Cells[x + 1, y].Card.Values[1] == c.Card.Values[3] && Cells[x + 1, y].Owner != owner && Cells[x + 1, y].Owner != Owner.None)
+            if (y < 4 && Cells[x, y + 1].Card != null && Cells[x, y + 1].Card.Values[0] == c.Card.Values[2] && Cells[x, y + 1].Owner != owner && Cells[x, y + 1].Owner != Owner.None && x > 0 && Cells[x - 1, y].Card != null && Cells[x - 1, y].Card.Values[1] == c.Card.Values[3] && Cells[x - 1, y].Owner != owner && Cells[x - 1, y].Owner != Owner.None && x < 4 && Cells[x + 1, y].Card != null && Cells[x + 1, y].Card.Values[3] == c.Card.Values[1] && Cells[x + 1, y].Owner != owner && Cells[x + 1, y].Owner != Owner.None)
             {
                 Cells[x, y + 1].Owner = owner;
                 Cells[x - 1, y].Owner = owner;
@@ -265,7 +265,7 @@ namespace Quintessential
                 CalcCapture(y, x - 1, Cells[x - 1, y], owner);
                 CalcCapture(y, x + 1, Cells[x + 1, y], owner);
             }
-            if (y > 0 && Cells[x, y - 1].Card != null && Cells[x, y - 1].Card.Values[2] == c.Card.Values[0] && Cells[x, y - 1].Owner != owner && Cells[x, y - 1].Owner != Owner.None && x > 0 && Cells[x - 1, y].Card != null && Cells[x - 1, y].Card.Values[3] == c.Card.Values[1] && Cells[x - 1, y].Owner != owner && Cells[x - 1, y].Owner != Owner.None && x < 4 && Cells[x + 1, y].Card != null && Cells[x + 1, y].Card.Values[1] == c.Card.Values[3] && Cells[x + 1, y].Owner != owner && Cells[x + 1, y].Owner != Owner.None)
+            if (y > 0 && Cells[x, y - 1].Card != null && Cells[x, y - 1].Card.Values[2] == c.Card.Values[0] && Cells[x, y - 1].Owner != owner && Cells[x, y - 1].Owner != Owner.None && x > 0 && Cells[x - 1, y].Card != null && Cells[x - 1, y].Card.Values[1] == c.Card.Values[3] && Cells[x - 1, y].Owner != owner && Cells[x - 1, y].Owner != Owner.None && x < 4 && Cells[x + 1, y].Card != null && Cells[x + 1, y].Card.Values[3] == c.Card.Values[1] && Cells[x + 1, y].Owner != owner && Cells[x + 1, y].Owner != Owner.None)
             {
                 Cells[x, y - 1].Owner = owner;
                 Cells[x - 1, y].Owner = owner;
@@ -274,7 +274,7 @@ namespace Quintessential
                 CalcCapture(y, x - 1, Cells[x - 1, y], owner);
                 CalcCapture(y, x + 1, Cells[x + 1, y], owner);
             }
-            if (y > 0 && Cells[x, y - 1].Card != null && Cells[x, y - 1].Card.Values[2] == c.Card.Values[0] && Cells[x, y - 1].Owner != owner && Cells[x, y - 1].Owner != Owner.None && x > 0 && Cells[x - 1, y].Card != null && Cells[x - 1, y].Card.Values[3] == c.Card.Values[1] && Cells[x - 1, y].Owner != owner && Cells[x - 1, y].Owner != Owner.None && y < 4 && Cells[x, y + 1].Card != null && Cells[x, y + 1].Card.Values[2] == c.Card.Values[0] && Cells[x, y + 1].Owner != owner && Cells[x, y + 1].Owner != Owner.None)
+            if (y > 0 && Cells[x, y - 1].Card != null && Cells[x, y - 1].Card.Values[2] == c.Card.Values[0] && Cells[x, y - 1].Owner != owner && Cells[x, y - 1].Owner != Owner.None && x > 0 && Cells[x - 1, y].Card != null && Cells[x - 1, y].Card.Values[1] == c.Card.Values[3] && Cells[x - 1, y].Owner != owner && Cells[x - 1, y].Owner != Owner.None && y < 4 && Cells[x, y + 1].Card != null && Cells[x, y + 1].Card.Values[0] == c.Card.Values[2] && Cells[x, y + 1].Owner != owner && Cells[x, y + 1].Owner != Owner.None)
             {
                 Cells[x, y - 1].Owner = owner;
                 Cells[x - 1, y].Owner = owner;
@@ -283,7 +283,7 @@ namespace Quintessential
                 CalcCapture(y, x - 1, Cells[x - 1, y], owner);
                 CalcCapture(y + 1, x, Cells[x, y + 1], owner);
             }
-            if (y > 0 && Cells[x, y - 1].Card != null && Cells[x, y - 1].Card.Values[2] == c.Card.Values[0] && Cells[x, y - 1].Owner != owner && Cells[x, y - 1].Owner != Owner.None && x < 4 && Cells[x + 1, y].Card != null && Cells[x + 1, y].Card.Values[1] == c.Card.Values[3] && Cells[x + 1, y].Owner != owner && Cells[x + 1, y].Owner != Owner.None && y < 4 && Cells[x, y + 1].Card != null && Cells[x, y + 1].Card.Values[0] == c.Card.Values[2] && Cells[x, y + 1].Owner != owner && Cells[x, y + 1].Owner != Owner.None)
+            if (y > 0 && Cells[x, y - 1].Card != null && Cells[x, y - 1].Card.Values[2] == c.Card.Values[0] && Cells[x, y - 1].Owner != owner && Cells[x, y - 1].Owner != Owner.None && x < 4 && Cells[x + 1, y].Card != null && Cells[x + 1, y].Card.Values[3] == c.Card.Values[1] && Cells[x + 1, y].Owner != owner && Cells[x + 1, y].Owner != Owner.None && y < 4 && Cells[x, y + 1].Card != null && Cells[x, y + 1].Card.Values[0] == c.Card.Values[2] && Cells[x, y + 1].Owner != owner && Cells[x, y + 1].Owner != Owner.None)
             {
                 Cells[x, y - 1].Owner = owner;
                 Cells[x + 1, y].Owner = owner;
@@ -292,7 +292,7 @@ namespace Quintessential
                 CalcCapture(y, x + 1, Cells[x + 1, y], owner);
                 CalcCapture(y + 1, x, Cells[x, y + 1], owner);
             }
-            if (y > 0 && Cells[x, y - 1].Card != null && Cells[x, y - 1].Card.Values[2] == c.Card.Values[0] && Cells[x, y - 1].Owner != owner && Cells[x, y - 1].Owner != Owner.None && x > 0 && Cells[x - 1, y].Card != null && Cells[x - 1, y].Card.Values[3] == c.Card.Values[1] && Cells[x - 1, y].Owner != owner && Cells[x - 1, y].Owner != Owner.None)
+            if (y > 0 && Cells[x, y - 1].Card != null && Cells[x, y - 1].Card.Values[2] == c.Card.Values[0] && Cells[x, y - 1].Owner != owner && Cells[x, y - 1].Owner != Owner.None && x > 0 && Cells[x - 1, y].Card != null && Cells[x - 1, y].Card.Values[1] == c.Card.Values[3] && Cells[x - 1, y].Owner != owner && Cells[x - 1, y].Owner != Owner.None)
             {
                 Cells[x, y - 1].Owner = owner;
                 Cells[x - 1, y].Owner = owner;
@@ -313,21 +313,21 @@ namespace Quintessential
                 CalcCapture(y - 1, x, Cells[x, y - 1], owner);
                 CalcCapture(y, x + 1, Cells[x + 1, y], owner);
             }
-            if (x > 0 && Cells[x - 1, y].Card != null && Cells[x - 1, y].Card.Values[3] == c.Card.Values[1] && Cells[x - 1, y].Owner != owner && Cells[x - 1, y].Owner != Owner.None && x < 4 && Cells[x + 1, y].Card != null && Cells[x + 1, y].Card.Values[1] == c.Card.Values[3] && Cells[x + 1, y].Owner != owner && Cells[x + 1, y].Owner != Owner.None)
+            if (x > 0 && Cells[x - 1, y].Card != null && Cells[x - 1, y].Card.Values[1] == c.Card.Values[3] && Cells[x - 1, y].Owner != owner && Cells[x - 1, y].Owner != Owner.None && x < 4 && Cells[x + 1, y].Card != null && Cells[x + 1, y].Card.Values[3] == c.Card.Values[1] && Cells[x + 1, y].Owner != owner && Cells[x + 1, y].Owner != Owner.None)
             {
                 Cells[x - 1, y].Owner = owner;
                 Cells[x + 1, y].Owner = owner;
                 CalcCapture(y, x - 1, Cells[x - 1, y], owner);
                 CalcCapture(y, x + 1, Cells[x + 1, y], owner);
             }
-            if (y < 4 && Cells[x, y + 1].Card != null && Cells[x, y + 1].Card.Values[0] == c.Card.Values[2] && Cells[x, y + 1].Owner != owner && Cells[x, y + 1].Owner != Owner.None && x > 0 && Cells[x - 1, y].Card != null && Cells[x - 1, y].Card.Values[3] == c.Card.Values[1] && Cells[x - 1, y].Owner != owner && Cells[x - 1, y].Owner != Owner.None)
+            if (y < 4 && Cells[x, y + 1].Card != null && Cells[x, y + 1].Card.Values[0] == c.Card.Values[2] && Cells[x, y + 1].Owner != owner && Cells[x, y + 1].Owner != Owner.None && x > 0 && Cells[x - 1, y].Card != null && Cells[x - 1, y].Card.Values[1] == c.Card.Values[3] && Cells[x - 1, y].Owner != owner && Cells[x - 1, y].Owner != Owner.None)
             {
                 Cells[x, y + 1].Owner = owner;
                 Cells[x - 1, y].Owner = owner;
                 CalcCapture(y + 1, x, Cells[x, y + 1], owner);
                 CalcCapture(y, x - 1, Cells[x - 1, y], owner);
             }
-            if (y < 4 && Cells[x, y + 1].Card != null && Cells[x, y + 1].Card.Values[0] == c.Card.Values[2] && Cells[x, y + 1].Owner != owner && Cells[x, y + 1].Owner != Owner.None && x < 4 && Cells[x + 1, y].Card != null && Cells[x + 1, y].Card.Values[1] == c.Card.Values[3] && Cells[x + 1, y].Owner != owner && Cells[x + 1, y].Owner != Owner.None)
+            if (y < 4 && Cells[x, y + 1].Card != null && Cells[x, y + 1].Card.Values[0] == c.Card.Values[2] && Cells[x, y + 1].Owner != owner && Cells[x, y + 1].Owner != Owner.None && x < 4 && Cells[x + 1, y].Card != null && Cells[x + 1, y].Card.Values[3] == c.Card.Values[1] && Cells[x + 1, y].Owner != owner && Cells[x + 1, y].Owner != Owner.None)
             {
                 Cells[x, y + 1].Owner = owner;
                 Cells[x + 1, y].Owner = owner;
@@ -390,7 +390,7 @@ namespace Quintessential
                 CalcCapture(y + 1, x, Cells[x, y + 1], owner);
                 CalcCapture(y, x + 1, Cells[x + 1, y], owner);
             }
-            if (y > 0 && Cells[x, y - 1].Card != null && Cells[x, y - 1].Owner != owner && Cells[x, y - 1].Owner != Owner.None && x > 0 && Cells[x - 1, y].Card != null && Cells[x - 1, y].Owner != owner && Cells[x - 1, y].Owner != Owner.None && Cells[x, y - 1].Card.Values[2] + c.Card.Values[0] == Cells[x - 1, y].Card.Values[3] + c.Card.Values[1])
+            if (y > 0 && Cells[x, y - 1].Card != null && Cells[x, y - 1].Owner != owner && Cells[x, y - 1].Owner != Owner.None && x > 0 && Cells[x - 1, y].Card != null && Cells[x - 1, y].Owner != owner && Cells[x - 1, y].Owner != Owner.None && Cells[x, y - 1].Card.Values[2] + c.Card.Values[0] == Cells[x - 1, y].Card.Values[1] + c.Card.Values[3])
             {
                 Cells[x, y - 1].Owner = owner;
                 Cells[x - 1, y].Owner = owner;
@@ -418,7 +418,7 @@ namespace Quintessential
                 CalcCapture(y, x - 1, Cells[x - 1, y], owner);
                 CalcCapture(y, x + 1, Cells[x + 1, y], owner);
             }
-            if (y < 4 && Cells[x, y + 1].Card != null && Cells[x, y + 1].Owner != owner && Cells[x, y + 1].Owner != Owner.None && x > 0 && Cells[x - 1, y].Card != null && Cells[x - 1, y].Owner != owner && Cells[x - 1, y].Owner != Owner.None && Cells[x, y + 1].Card.Values[0] + c.Card.Values[2] == Cells[x - 1, y].Card.Values[3] + c.Card.Values[1])
+            if (y < 4 && Cells[x, y + 1].Card != null && Cells[x, y + 1].Owner != owner && Cells[x, y + 1].Owner != Owner.None && x > 0 && Cells[x - 1, y].Card != null && Cells[x - 1, y].Owner != owner && Cells[x - 1, y].Owner != Owner.None && Cells[x, y + 1].Card.Values[0] + c.Card.Values[2] == Cells[x - 1, y].Card.Values[1] + c.Card.Values[3])
             {
                 Cells[x, y + 1].Owner = owner;
                 Cells[x - 1, y].Owner = owner;
