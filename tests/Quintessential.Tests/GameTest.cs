@@ -54,6 +54,24 @@ namespace Quintessential.Tests
 
         protected StateManager Manager => (StateManager)Game.Services.GetService(typeof(StateManager));
 
+        /// <summary>
+        /// Draws the screen, which works out what is under the mouse, with the mouse resting at
+        /// (x, y), then clicks there and updates it.
+        /// </summary>
+        protected void Click(GameState state, int x, int y)
+        {
+            Input.Hover(x, y);
+            state.Draw(Time);
+            Input.Release(x, y);
+            state.Update(Time);
+        }
+    }
+
+    /// <summary>
+    /// Sets the keyboard and mouse that Xin read this frame and the last.
+    /// </summary>
+    public static class Input
+    {
         private static void SetInput(KeyboardState lastKeys, KeyboardState keys, MouseState lastMouse, MouseState mouse)
         {
             Set("_lastKeyboardState", lastKeys);
@@ -67,7 +85,7 @@ namespace Quintessential.Tests
             typeof(Xin).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
         }
 
-        protected static MouseState Mouse(int x, int y, bool down)
+        public static MouseState Mouse(int x, int y, bool down)
         {
             var button = down ? ButtonState.Pressed : ButtonState.Released;
             return new MouseState(x, y, 0, button, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released);
@@ -76,7 +94,7 @@ namespace Quintessential.Tests
         /// <summary>
         /// The mouse rests at (x, y) with no button or key down.
         /// </summary>
-        protected static void Hover(int x, int y)
+        public static void Hover(int x, int y)
         {
             SetInput(new KeyboardState(), new KeyboardState(), Mouse(x, y, false), Mouse(x, y, false));
         }
@@ -84,7 +102,7 @@ namespace Quintessential.Tests
         /// <summary>
         /// The left button comes up at (x, y).
         /// </summary>
-        protected static void Release(int x, int y)
+        public static void Release(int x, int y)
         {
             SetInput(new KeyboardState(), new KeyboardState(), Mouse(x, y, true), Mouse(x, y, false));
         }
@@ -92,7 +110,7 @@ namespace Quintessential.Tests
         /// <summary>
         /// The left button goes down at (x, y).
         /// </summary>
-        protected static void Press(int x, int y)
+        public static void Press(int x, int y)
         {
             SetInput(new KeyboardState(), new KeyboardState(), Mouse(x, y, false), Mouse(x, y, true));
         }
@@ -100,21 +118,9 @@ namespace Quintessential.Tests
         /// <summary>
         /// The key comes up, the mouse resting off every button.
         /// </summary>
-        protected static void Key(Keys key)
+        public static void Key(Keys key)
         {
             SetInput(new KeyboardState(key), new KeyboardState(), Mouse(-1, -1, false), Mouse(-1, -1, false));
-        }
-
-        /// <summary>
-        /// Draws the screen, which works out what is under the mouse, with the mouse resting at
-        /// (x, y), then clicks there and updates it.
-        /// </summary>
-        protected void Click(GameState state, int x, int y)
-        {
-            Hover(x, y);
-            state.Draw(Time);
-            Release(x, y);
-            state.Update(Time);
         }
     }
 }

@@ -172,9 +172,10 @@ namespace Quintessential
                 Point xin = Xin.MouseAsPoint;
                 destination = new(xin, new Point(225, 200));
             }
-            // A release places the selected card only on an empty cell under the mouse. Releasing
-            // elsewhere changes nothing, and the selection stays.
-            if (Xin.CheckMouseReleased(MouseButton.Left) && !_turn && PlayerHand.SelectedIndex >= 0)
+            // A release places the selected card only on an empty cell under the mouse, and only
+            // when the selected slot holds a card. Releasing elsewhere changes nothing, and the
+            // selection stays.
+            if (Xin.CheckMouseReleased(MouseButton.Left) && !_turn && PlayerHand.SelectedIndex >= 0 && PlayerHand.Cards[PlayerHand.SelectedIndex] != null)
             {
                 for (int x = 0; x < 5; x++)
                 {
