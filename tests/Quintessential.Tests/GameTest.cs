@@ -19,6 +19,12 @@ namespace Quintessential.Tests
 
         protected string Saves => Path.Combine(Home, "Quintessential");
 
+        /// <summary>
+        /// The content source of the game's Card Collection.
+        /// </summary>
+        protected static readonly string CardCollectionSource = Path.Combine(
+            AppContext.BaseDirectory, "../../../../../001_Quintessential/Content/Cards/Card Collection.xml");
+
         protected SaveFolderTest()
         {
             Directory.CreateDirectory(Home);

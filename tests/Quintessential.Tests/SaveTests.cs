@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using QuintessentialLib;
@@ -14,8 +13,7 @@ namespace Quintessential.Tests
         /// <summary>
         /// The game's own Card Collection, read from its content source.
         /// </summary>
-        private readonly CardCollection _collection = CardCreator.XnaSerializer.Deserialize<CardCollection>(
-            Path.Combine(AppContext.BaseDirectory, "../../../../../001_Quintessential/Content/Cards/Card Collection.xml"));
+        private readonly CardCollection _collection = CardCreator.XnaSerializer.Deserialize<CardCollection>(CardCollectionSource);
 
         [Fact]
         public void FirstLoadWritesTheStarterLibraryAndADeckInSlotZero()
