@@ -158,7 +158,7 @@ namespace Quintessential.Tests
             Game.GamePlayState.Update(second);
             Game.GamePlayState.Update(second);
             Assert.Equal(2, Board.Cells.Cast<Cell>().Count(c => c.Card != null));
-            Assert.Contains(Board.Cells.Cast<Cell>(), c => c.Owner == Owner.AI && c.Card != card);
+            Assert.Contains(Board.Cells.Cast<Cell>(), c => c.Owner == Owner.AI && c != Board.Cells[0, 0]);
             Assert.Equal(7, Board.AIDeck.Cards.Count);
         }
 
