@@ -101,6 +101,23 @@ namespace Quintessential.Tests
         }
 
         [Fact]
+        public void AnEmptySlotCannotBePickedAndEscapeLeavesTheOpponentGrid()
+        {
+            Menu(0);
+            Input.Key(Keys.D4);
+            Game.LoadDeckState.Update(Time);
+            Click(Game.LoadDeckState, 400, 520);
+            Assert.True(Game.LoadDeckState.Enabled);
+
+            Input.Key(Keys.D0);
+            Game.LoadDeckState.Update(Time);
+            Input.Key(Keys.Escape);
+            Game.CampaignState.Update(Time);
+            Assert.True(Game.MainMenuState.Enabled);
+            Assert.False(Game.GamePlayState.Visible);
+        }
+
+        [Fact]
         public void PrizePagesStopAtTheLastPageThatHoldsCards()
         {
             var prizes = new Library();

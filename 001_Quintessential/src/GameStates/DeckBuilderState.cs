@@ -65,7 +65,7 @@ namespace Quintessential.GameStates
                     else
                     {
                         _manager.PushState(GameRef.MessageState);
-                        GameRef.MessageState.Message = "A deck can only have two copiess of a card.";
+                        GameRef.MessageState.Message = "A deck can only have two copies of a card.";
                         Visible = true;
                     }
                 }
