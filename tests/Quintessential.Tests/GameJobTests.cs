@@ -185,6 +185,7 @@ namespace Quintessential.Tests
             Menu(2);
             var builder = Game.DeckBuilderState;
             Assert.True(builder.Enabled);
+            var names = Game1.Library.Cards.Select(c => c.Name).OrderBy(n => n).ToList();
 
             Click(builder, 462, 950);
             Assert.Single(builder.Deck);
@@ -210,6 +211,8 @@ namespace Quintessential.Tests
             Game.LoadDeckState.Update(Time);
             Assert.True(builder.Enabled);
             Assert.Equal(Deck.Load(Game1.CardCollection, 0).Cards, builder.Deck);
+            // The editor's old deck went back to the library; the loaded one came out of it.
+            Assert.Equal(names, Game1.Library.Cards.Concat(builder.Deck).Select(c => c.Name).OrderBy(n => n));
 
             Input.Key(Keys.Escape);
             builder.Update(Time);

@@ -151,8 +151,10 @@ namespace Quintessential.GameStates
                     _manager.PopState();
                     break;
                 case SelectionState.Editor:
-                    // The editor deck is cleared first so the loaded cards replace its contents
-                    // instead of adding to them.
+                    // The editor deck's cards go back to the library, as on leaving, and the deck is
+                    // cleared so the loaded cards replace its contents instead of adding to them.
+                    foreach (Card c in GameRef.DeckBuilderState.Deck)
+                        Game1.Library.AddCard(c);
                     GameRef.DeckBuilderState.Deck.Clear();
                     foreach (Card c in Deck.Cards)
                         GameRef.DeckBuilderState.Deck.Add(c);
