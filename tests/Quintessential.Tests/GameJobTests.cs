@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Ixvelia;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
@@ -218,6 +219,25 @@ namespace Quintessential.Tests
             builder.Update(Time);
             Assert.True(Game.MainMenuState.Enabled);
             Assert.Empty(builder.Deck);
+        }
+
+        [Fact]
+        public void SaveSlotRowsFollowTheMouseAtAnyScale()
+        {
+            Point resolution = Settings.Resolution;
+            Settings.Resolution = new Point(960, 540);
+            try
+            {
+                Game.SaveDeckState.Deck = Deck.Load(Game1.CardCollection, 0);
+                Manager.PushState(Game.SaveDeckState);
+                // Row 3 spans y 380 to 460 in unscaled space, so 190 to 230 at half scale.
+                Click(Game.SaveDeckState, 200, 210);
+                Assert.NotNull(Deck.Load(Game1.CardCollection, 3));
+            }
+            finally
+            {
+                Settings.Resolution = resolution;
+            }
         }
 
         [Fact]

@@ -38,7 +38,7 @@ namespace CardCreator
         {
             T data;
             // FileMode.Open throws if the file is missing; no empty default is returned.
-            using (FileStream stream = new FileStream(filename, FileMode.Open))
+            using (FileStream stream = new FileStream(filename, FileMode.Open, FileAccess.Read))
             using (XmlReader reader = XmlReader.Create(stream))
                 data = IntermediateSerializer.Deserialize<T>(reader, null);
 

@@ -56,12 +56,12 @@ namespace Quintessential.GameStates
                 depthStencilState: null,
                 rasterizerState: null,
                 effect: null);
-            // The box is centred with its scaled width. For example, with a 1920 resolution, an
-            // 800 px background and scale 1, x is 560. The height is left unscaled.
+            // The box is centred with its scaled size. For example, with a 1920 resolution, an
+            // 800 px background and scale 1, x is 560.
             _destination = new Rectangle(
                 (Settings.Resolution.X - (int) (_background.Width * Settings.Scale.X)) /2,
                 (Settings.Resolution.Y - (int) (_background.Height * Settings.Scale.Y)) / 2,
-                (int) (_background.Width * Settings.Scale.X), _background.Height);
+                (int) (_background.Width * Settings.Scale.X), (int) (_background.Height * Settings.Scale.Y));
             // The button is centred on the screen and placed 20 px above the bottom edge of the
             // box.
             _buttonDestination = new Rectangle(

@@ -175,9 +175,10 @@ namespace Quintessential.GameStates
 
                 if (textRect.Scale(Settings.Scale).Contains(Xin.MouseAsPoint))
                     _textureOver = i;
-                // Rows step by a scaled 100 px, so at scale 1.5 they sit 150 px apart.
-                position.Y += (int)(100 * Settings.Scale.Y);
-                textRect.Y += (int)(100 * Settings.Scale.Y);
+                // Rows step by 100 px in unscaled space and are scaled when drawn, so at scale 1.5
+                // they sit 150 px apart.
+                position.Y += 100;
+                textRect.Y += 100;
                 i++;
             }
             GameRef.SpriteBatch.End();
