@@ -123,7 +123,7 @@ namespace Quintessential.Tests
         }
 
         [Fact]
-        public void PlusCapturesPairsWithEqualSumsWithTheLeftNeighbour()
+        public void PlusCapturesPairsWithEqualSums()
         {
             // Top: 6 + 2 = 8 and left: 5 + 3 = 8; neither edge is lower, nor equal.
             Put(2, 1, NewCard(1, 1, 6, 1), Owner.AI);
@@ -139,6 +139,14 @@ namespace Quintessential.Tests
             Play(NewCard(1, 1, 2, 3), 2, 3);
             Assert.Equal(Owner.Player, OwnerAt(1, 3));
             Assert.Equal(Owner.Player, OwnerAt(2, 4));
+
+            // Left: 5 + 3 = 8 and right: 6 + 2 = 8.
+            NewBoard();
+            Put(1, 2, NewCard(1, 5, 1, 9), Owner.AI);
+            Put(3, 2, NewCard(1, 1, 1, 6), Owner.AI);
+            Play(NewCard(1, 2, 1, 3), 2, 2);
+            Assert.Equal(Owner.Player, OwnerAt(1, 2));
+            Assert.Equal(Owner.Player, OwnerAt(3, 2));
         }
 
         [Fact]

@@ -40,15 +40,18 @@ namespace Quintessential.Tests
         {
             Audio.AddSoundEffect("tone", Tone());
             Audio.PlaySoundEffect("tone");
+            Audio.PlaySoundEffect3D("tone", new AudioListener(), new AudioEmitter());
+            Audio.PlaySoundEffect3D("tone", new[] { new AudioListener() }, new AudioEmitter());
             var playing = Field<List<SoundEffectInstance>>("_currentEffects");
-            SoundEffectInstance sound = Assert.Single(playing);
+            var sounds = playing.ToList();
+            Assert.Equal(3, sounds.Count);
 
             var clock = Stopwatch.StartNew();
-            while (sound.State != SoundState.Stopped && clock.ElapsedMilliseconds < 5000)
+            while (sounds.Any(s => s.State != SoundState.Stopped) && clock.ElapsedMilliseconds < 5000)
                 Thread.Sleep(20);
             ((AudioManager)Audio).Update(Time);
 
-            Assert.True(sound.IsDisposed);
+            Assert.All(sounds, s => Assert.True(s.IsDisposed));
             Assert.Empty(playing);
             Assert.NotNull(Audio.GetSoundEffect("tone"));
             Audio.RemoveSoundEffect("tone");

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using QuintessentialLib;
@@ -60,6 +61,15 @@ namespace Quintessential.Tests
             Library library = Library.Load(_collection);
 
             Assert.Equal(31, library.CardNames.Count);
+        }
+
+        [Fact]
+        public void ALibraryThatCannotBeWrittenFailsToLoad()
+        {
+            // A folder where the file should be can be neither read nor written.
+            Directory.CreateDirectory(Path.Combine(Saves, "library.lib"));
+
+            Assert.Throws<UnauthorizedAccessException>(() => Library.Load(_collection));
         }
 
         [Fact]

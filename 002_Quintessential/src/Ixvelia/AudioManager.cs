@@ -151,7 +151,8 @@ namespace Ixvelia
         #endregion
         #region - Sound Effect 3D -------------
         /// <summary>
-        /// These 3D instances are not tracked, so Update never disposes them.
+        /// These 3D instances are tracked like PlaySoundEffect's, so Update disposes them once they
+        /// stop.
         /// </summary>
         public void PlaySoundEffect3D(String effectName, AudioListener listener, AudioEmitter emitter)
         {
@@ -159,6 +160,7 @@ namespace Ixvelia
             {
                 SoundEffectInstance sound = _soundEffects[effectName].CreateInstance();
                 sound.Apply3D(listener, emitter);
+                _currentEffects.Add(sound);
                 sound.Play();
             }
         }
@@ -169,6 +171,7 @@ namespace Ixvelia
             {
                 SoundEffectInstance sound = _soundEffects[effectName].CreateInstance();
                 sound.Apply3D(listeners, emitter);
+                _currentEffects.Add(sound);
                 sound.Play();
             }
         } 

@@ -412,7 +412,7 @@ namespace Quintessential
                 CalcCapture(y - 1, x, Cells[x, y - 1], owner);
                 CalcCapture(y + 1, x, Cells[x, y + 1], owner);
             }
-            if (x > 0 && Cells[x - 1, y].Card != null && Cells[x - 1, y].Card.Values[1] == c.Card.Values[3] && Cells[x - 1, y].Owner != owner && Cells[x - 1, y].Owner != Owner.None && x < 4 && Cells[x + 1, y].Card != null && Cells[x + 1, y].Card.Values[3] == c.Card.Values[1] && Cells[x + 1, y].Owner != owner && Cells[x + 1, y].Owner != Owner.None)
+            if (x > 0 && Cells[x - 1, y].Card != null && Cells[x - 1, y].Owner != owner && Cells[x - 1, y].Owner != Owner.None && x < 4 && Cells[x + 1, y].Card != null && Cells[x + 1, y].Owner != owner && Cells[x + 1, y].Owner != Owner.None && Cells[x - 1, y].Card.Values[1] + c.Card.Values[3] == Cells[x + 1, y].Card.Values[3] + c.Card.Values[1])
             {
                 Cells[x - 1, y].Owner = owner;
                 Cells[x + 1, y].Owner = owner;

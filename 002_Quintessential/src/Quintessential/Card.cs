@@ -100,7 +100,7 @@ namespace Quintessential
                 // Centres the name across the 225-pixel card width and places it one line height
                 // plus 5 pixels above the bottom edge.
                 Vector2 namePosition = new Vector2(position.X + (225 - nameSize.X) / 2, position.Bottom - font.LineSpacing - 5).Scale(Settings.Scale);
-                spriteBatch.DrawString(font, Name, namePosition + Vector2.One, Color.Yellow);
+                spriteBatch.DrawString(font, Name, namePosition + Vector2.One, Color.Black);
                 spriteBatch.DrawString(font, Name, namePosition, Color.Yellow);  
             }
             else
@@ -115,12 +115,11 @@ namespace Quintessential
                 spriteBatch.DrawString(font, Convert.ToString(Values[3], 16), new Vector2(position.X + 5, position.Y + 5 + font.LineSpacing), Color.Yellow, 0f, Vector2.Zero, Vector2.One, SpriteEffects.None, 1f);
                 spriteBatch.DrawString(font, Convert.ToString(Values[1], 16), new Vector2(position.X + 35, position.Y + 5 + font.LineSpacing), Color.Yellow, 0f, Vector2.Zero, Vector2.One, SpriteEffects.None, 1f);
                 spriteBatch.DrawString(font, Convert.ToString(Values[2], 16), new Vector2(position.X + 20, position.Y + 5 + font.LineSpacing * 2), Color.Yellow, 0f, Vector2.Zero, Vector2.One, SpriteEffects.None, 1f);
-                // In this branch the name position is scaled once here and again when drawn,
-                // unlike the scaled branch, which scales it only once.
-                Vector2 nameSize = font.MeasureString(Name) * Settings.Scale;
-                Vector2 namePosition = new Vector2(position.X + (225 * Settings.Scale.X - nameSize.X) / 2, position.Bottom * Settings.Scale.Y - font.LineSpacing * Settings.Scale.Y - 5);
-                spriteBatch.DrawString(font, Name, (namePosition + Vector2.One).Scale(Settings.Scale), Color.Yellow, 0f, Vector2.Zero, Vector2.One, SpriteEffects.None, 1f);
-                spriteBatch.DrawString(font, Name, (namePosition).Scale(Settings.Scale), Color.Yellow, 0f, Vector2.Zero, Vector2.One, SpriteEffects.None, 1f);
+                // In this branch the name is placed as in the scaled branch, but left unscaled.
+                Vector2 nameSize = font.MeasureString(Name);
+                Vector2 namePosition = new Vector2(position.X + (225 - nameSize.X) / 2, position.Bottom - font.LineSpacing - 5);
+                spriteBatch.DrawString(font, Name, namePosition + Vector2.One, Color.Black, 0f, Vector2.Zero, Vector2.One, SpriteEffects.None, 1f);
+                spriteBatch.DrawString(font, Name, namePosition, Color.Yellow, 0f, Vector2.Zero, Vector2.One, SpriteEffects.None, 1f);
             }
             spriteBatch.End();
         } 

@@ -100,9 +100,8 @@ namespace Quintessential
                 if (Cards[i] != null)
                 {
                     spriteBatch.Begin(SpriteSortMode.Deferred);
-                    // Backgrounds are drawn unscaled, while cards are drawn scaled through
-                    // Card.Draw.
-                    spriteBatch.Draw(Background, Positions[(int)Owner - 1, i], Color.White);
+                    // Backgrounds are scaled here, as the cards are through Card.Draw.
+                    spriteBatch.Draw(Background, Positions[(int)Owner - 1, i].Scale(Settings.Scale), Color.White);
                     spriteBatch.End();
                     
                 }

@@ -87,10 +87,10 @@ namespace QuintessentialLib
 		{
 			List<Card> cards = Cards.ToList();
 
-			// Swaps each position with any of the thirteen, not only with later ones.
+			// Swaps each position with itself or a later one, so every order is equally likely.
 			for (int i = 0; i < 13; i++)
 			{
-				int right = Random.Next(0,13);
+				int right = Random.Next(i,13);
 				Card tempCard = cards[i];
 				cards[i]  = cards[right];
 				cards[right] = tempCard;

@@ -216,6 +216,9 @@ namespace QuintessentialLib
 			}
 			catch (Exception )
 			{
+				// A failed write is passed on, so Load does not go on reading a file that was never
+				// written.
+				throw;
 			}
 		}
 	}
