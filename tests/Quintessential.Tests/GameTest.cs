@@ -23,7 +23,7 @@ namespace Quintessential.Tests
         /// The content source of the game's Card Collection.
         /// </summary>
         protected static readonly string CardCollectionSource = Path.Combine(
-            AppContext.BaseDirectory, "../../../../../001_Quintessential/Content/Cards/Card Collection.xml");
+            AppContext.BaseDirectory, "../../../../../Quintessential/Content/Cards/Card Collection.xml");
 
         protected SaveFolderTest()
         {
