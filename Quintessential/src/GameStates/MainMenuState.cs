@@ -38,7 +38,7 @@ namespace Quintessential.GameStates
                 p,
                 Game.Content.Load<Texture2D>("menu-texture")
                 )
-            { Postion = new Vector2(1460, 360) };
+            { Position = new Vector2(1460, 360) };
 
             _menu.SetMenuItems(new[] { "Campaign", "Random", "Deck Builder", "Options", "Exit" });
             _background = Game.Content.Load<Texture2D>("main-menu");

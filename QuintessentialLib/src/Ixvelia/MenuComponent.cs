@@ -18,7 +18,7 @@ namespace Ixvelia
         /// <summary>
         /// Top left of the column in layout units.
         /// </summary>
-        public Vector2 Postion { get; set; }
+        public Vector2 Position { get; set; }
 
         /// <summary>
         /// The item under the mouse, or -1.
@@ -53,7 +53,7 @@ namespace Ixvelia
         private Rectangle Button(int index)
         {
             int height = _font.LineSpacing * 2;
-            return new Rectangle((int)Postion.X, (int)Postion.Y + index * (height + 10), _texture.Width, height);
+            return new Rectangle((int)Position.X, (int)Position.Y + index * (height + 10), _texture.Width, height);
         }
         #endregion
         #region - Drawing ---------------------
