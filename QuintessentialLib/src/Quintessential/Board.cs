@@ -22,7 +22,7 @@ namespace Quintessential
         public Hand AIHand { get; private set; }
         public Deck PlayerDeck { get; private set; }
         public Deck AIDeck { get; private set; }
-        private Rectangle destination;
+        private Rectangle _destination;
         public bool GameOver { get; private set; }
         public Winner Winner { get; private set; }
         /// <summary>
@@ -119,7 +119,7 @@ namespace Quintessential
         /// Recomputes GameOver and Winner from scratch every frame. Then it handles a player drop
         /// or the computer's move and advances the timer.
         /// </summary>
-        public void Update(GameTime gameTIme)
+        public void Update(GameTime gameTime)
         {
             // The game counts as over unless some cell is still unowned. Every non-None owner
             // other than Player is counted for the computer.
@@ -127,15 +127,15 @@ namespace Quintessential
             Winner = Winner.Draw;
             int player = 0;
             int ai = 0;
-            for (int x = 0; x < 5; x++)
+            for (int y = 0; y < 5; y++)
             {
-                for (int y = 0; y < 5; y++)
+                for (int x = 0; x < 5; x++)
                 {
-                    if (Cells[y, x].Owner == Owner.None)
+                    if (Cells[x, y].Owner == Owner.None)
                     {
                         GameOver = false;
                     }
-                    else if (Cells[y, x].Owner == Owner.Player)
+                    else if (Cells[x, y].Owner == Owner.Player)
                     {
                         player++;
                     }
@@ -169,19 +169,18 @@ namespace Quintessential
             // during the player's turn. Draw reuses the last position.
             if (PlayerHand.IsMouseDown && PlayerHand.SelectedIndex >= 0 && !_turn)
             {
-                Point xin = Xin.MouseAsPoint;
-                destination = new(xin, new Point(225, 200));
+                _destination = new(Xin.MouseAsPoint, new Point(225, 200));
             }
             // A release places the selected card only on an empty cell under the mouse, and only
             // when the selected slot holds a card. Releasing elsewhere changes nothing, and the
             // selection stays.
             if (Xin.CheckMouseReleased(MouseButton.Left) && !_turn && PlayerHand.SelectedIndex >= 0 && PlayerHand.Cards[PlayerHand.SelectedIndex] != null)
             {
-                for (int x = 0; x < 5; x++)
+                for (int y = 0; y < 5; y++)
                 {
-                    for (int y = 0; y < 5; y++)
+                    for (int x = 0; x < 5; x++)
                     {
-                        Cell cell = Cells[y, x];
+                        Cell cell = Cells[x, y];
                         if (cell.Owner == Owner.None)
                         {
                             // Cell positions are in unscaled layout units, so they are scaled
@@ -201,9 +200,7 @@ namespace Quintessential
                                 {
                                     PlayerHand.Cards[PlayerHand.SelectedIndex] = null;
                                 }
-                                // Arguments go (column, row) into parameters named (y, x). Inside
-                                // CalcCapture, Cells[x, y] is the cell just placed.
-                                CalcCapture(x, y, cell, Owner.Player);
+                                CalcCapture(y, x, cell, Owner.Player);
                                 _turn = !_turn;
                                 _timer = 0;
                                 // Returning here skips the hand updates and the timer increment
@@ -223,9 +220,9 @@ namespace Quintessential
                 _turn = !_turn;
                 _timer = 0;
             }
-            AIHand.Update(gameTIme);
-            PlayerHand.Update(gameTIme);
-            _timer += gameTIme.ElapsedGameTime.TotalSeconds;
+            AIHand.Update(gameTime);
+            PlayerHand.Update(gameTime);
+            _timer += gameTime.ElapsedGameTime.TotalSeconds;
         }
         /// <summary>
         /// Checks the placed card c against its four orthogonal neighbours and flips those it
@@ -455,16 +452,16 @@ namespace Quintessential
         }
         /// <summary>
         /// Greedy move. For each card in hand, every empty cell is scored with CalcWorth, and the
-        /// best card and cell are kept. Null hand slots are skipped, but i still advances so hnum
-        /// stays a valid hand index.
+        /// best card and cell are kept. Null hand slots are skipped, but i still advances so
+        /// bestHandIndex stays a valid hand index.
         /// </summary>
         private void AITurn()
         {
             Point place = new(0, 0);
-            int num = 0;
-            // Starting num at 0 with a >= test means any empty cell beats the initial choice. On
-            // equal scores, the card or cell visited later wins.
-            int hnum = 0;
+            int bestWorth = 0;
+            // Starting bestWorth at 0 with a >= test means any empty cell beats the initial choice.
+            // On equal scores, the card or cell visited later wins.
+            int bestHandIndex = 0;
             int i = 0;
             foreach (Card card in AIHand.Cards)
             {
@@ -473,21 +470,19 @@ namespace Quintessential
                     i++;
                     continue;
                 }
-                for (int x = 0; x < 5; x++)
+                for (int y = 0; y < 5; y++)
                 {
-                    for (int y = 0; y < 5; y++)
+                    for (int x = 0; x < 5; x++)
                     {
-                        if(Cells[y, x].Owner == Owner.None)
+                        if(Cells[x, y].Owner == Owner.None)
                         {
-                            // CalcWorth receives (column, row) as its (x, y), so place.X holds the
-                            // column and place.Y the row, matching Cells[place.X, place.Y].
-                            int amt = CalcWorth(card, y, x);
-                            if (amt >= num)
+                            int worth = CalcWorth(card, x, y);
+                            if (worth >= bestWorth)
                             {
-                                place.X = y;
-                                place.Y = x;
-                                num = amt;
-                                hnum = i;
+                                place.X = x;
+                                place.Y = y;
+                                bestWorth = worth;
+                                bestHandIndex = i;
                             }
                         }
                     }
@@ -495,18 +490,17 @@ namespace Quintessential
                 i++;
             }
             Cells[place.X, place.Y].Owner = Owner.AI;
-            Cells[place.X, place.Y].Card = AIHand.Cards[hnum];
-            // Arguments are swapped for CalcCapture's (y, x) parameter order, just as in the
-            // player's move.
+            Cells[place.X, place.Y].Card = AIHand.Cards[bestHandIndex];
+            // CalcCapture takes the row first, as in the player's move.
             CalcCapture(place.Y, place.X, Cells[place.X, place.Y], Owner.AI);
             // The slot is refilled from the deck, or set to null once the deck is empty. Update
             // counts the remaining non-null cards for the end-of-game bonus.
             if(AIDeck.Cards.Count > 0)
             {
-                AIHand.Cards[hnum] = AIDeck.Cards.Dequeue();
+                AIHand.Cards[bestHandIndex] = AIDeck.Cards.Dequeue();
                 return;
             }
-            AIHand.Cards[hnum] = null;
+            AIHand.Cards[bestHandIndex] = null;
         }
         /// <summary>
         /// Heuristic score for putting c at column x, row y. Each board edge the cell touches adds
@@ -517,30 +511,30 @@ namespace Quintessential
         /// </summary>
         public int CalcWorth(Card c, int x, int y)
         {
-            int num = 0;
+            int worth = 0;
             // x is the column, so x == 0 and x == 4 are the left and right edges, and y marks the
             // top and bottom.
-            if (x == 0) num += 2;
-            if (y == 0) num += 2;
-            if (x == 4) num += 2;
-            if (y == 4) num += 2;
+            if (x == 0) worth += 2;
+            if (y == 0) worth += 2;
+            if (x == 4) worth += 2;
+            if (y == 4) worth += 2;
             if (x > 0 && Cells[x - 1, y].Card != null && c.Values[3] > Cells[x - 1, y].Card.Values[1] && Cells[x - 1, y].Owner == Owner.Player)
             {
-                num += Cells[x - 1, y].Card.Values.Sum();
+                worth += Cells[x - 1, y].Card.Values.Sum();
             }
             if (x < 4 && Cells[x + 1, y].Card != null && c.Values[1] > Cells[x + 1, y].Card.Values[3] && Cells[x + 1, y].Owner == Owner.Player)
             {
-                num += Cells[x + 1, y].Card.Values.Sum();
+                worth += Cells[x + 1, y].Card.Values.Sum();
             }
             if (y > 0 && Cells[x, y - 1].Card != null && c.Values[0] > Cells[x, y - 1].Card.Values[2] && Cells[x, y - 1].Owner == Owner.Player)
             {
-                num += Cells[x, y - 1].Card.Values.Sum();
+                worth += Cells[x, y - 1].Card.Values.Sum();
             }
             if (y < 4 && Cells[x, y + 1].Card != null && c.Values[2] > Cells[x, y + 1].Card.Values[0] && Cells[x, y + 1].Owner == Owner.Player)
             {
-                num += Cells[x, y + 1].Card.Values.Sum();
+                worth += Cells[x, y + 1].Card.Values.Sum();
             }
-            return num;
+            return worth;
         }
         /// <summary>
         /// Draw order sets layering. Cells go first, then both hands, then the dragged card last so
@@ -561,9 +555,9 @@ namespace Quintessential
                 // A separate Begin and End pair draws the card back. The card's own Draw is then
                 // called outside any active batch, so it must manage its own Begin and End.
                 spriteBatch.Begin();
-                spriteBatch.Draw(_front, destination, Color.White);
+                spriteBatch.Draw(_front, _destination, Color.White);
                 spriteBatch.End();
-                PlayerHand.Cards[PlayerHand.SelectedIndex].Draw(spriteBatch, destination, SpriteFont, false);
+                PlayerHand.Cards[PlayerHand.SelectedIndex].Draw(spriteBatch, _destination, SpriteFont, false);
             }
         }
     }
