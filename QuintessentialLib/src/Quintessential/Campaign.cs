@@ -45,11 +45,11 @@ namespace Quintessential
 
             string path = folder + @"/campaign.lib";
 
-            Campaign Campaign = new Campaign();
+            Campaign campaign = new Campaign();
 
             if (!File.Exists(path))
             {
-                Campaign.Create();
+                campaign.Create();
                 // The result of this recursive call is discarded; execution falls through to open
                 // the file Create has just written.
                 Load(content);
@@ -58,38 +58,38 @@ namespace Quintessential
 
             // File layout per record is name, an int that is skipped, texture name, locked flag,
             // preceded by an Int32 record count.
-            using (Stream Stream = new FileStream(path, FileMode.Open, FileAccess.Read))
+            using (Stream stream = new FileStream(path, FileMode.Open, FileAccess.Read))
             {
-                Campaign.Characters.Clear();
+                campaign.Characters.Clear();
 
-                using (BinaryReader reader = new BinaryReader(Stream))
+                using (BinaryReader reader = new BinaryReader(stream))
                 {
                     int dataCount = reader.ReadInt32();
                     for (int i = 0; i < dataCount; i++)
                     {
-                        Character Character = new Character();
-                        Character.Name = reader.ReadString();
+                        Character character = new Character();
+                        character.Name = reader.ReadString();
                         // Skips the -1 placeholder that Save writes in every record.
                         reader.ReadInt32();
-                        Character.TextureName = reader.ReadString();
+                        character.TextureName = reader.ReadString();
                         // The first letter of the texture name picks the folder; "m_01" loads from
                         // Characters/Male, anything else from Characters/Female. An empty texture
                         // name makes Substring throw.
-                        if (Character.TextureName.Substring(0, 1) == "m")
+                        if (character.TextureName.Substring(0, 1) == "m")
                         {
-                            Character.Texture = content.Load<Texture2D>("Characters/Male/" + Character.TextureName);
+                            character.Texture = content.Load<Texture2D>("Characters/Male/" + character.TextureName);
                         }
                         else
                         {
-                            Character.Texture = content.Load<Texture2D>("Characters/Female/" + Character.TextureName);
+                            character.Texture = content.Load<Texture2D>("Characters/Female/" + character.TextureName);
                         }
 
-                        Character.Locked = reader.ReadBoolean();
-                        Campaign.Characters.Add(Character);
+                        character.Locked = reader.ReadBoolean();
+                        campaign.Characters.Add(character);
                     }
                 }
             }
-            return Campaign;
+            return campaign;
         } 
         #endregion
         #region Unlock
@@ -100,13 +100,13 @@ namespace Quintessential
         /// </summary>
         public void Unlock(int character)
         {
-            Character Character = Characters.FirstOrDefault(x => x.Locked);
-            int index = Characters.IndexOf(Character);
-            if (Character != null)
+            Character firstLocked = Characters.FirstOrDefault(x => x.Locked);
+            int index = Characters.IndexOf(firstLocked);
+            if (firstLocked != null)
             {
                 if (index - 1 == character)
                 {
-                    Character.Locked = false;
+                    firstLocked.Locked = false;
                 }
             }
 
@@ -126,35 +126,35 @@ namespace Quintessential
 
             string path = folder + @"/campaign.lib";
 
-            Campaign Campaign = new Campaign();
+            Campaign campaign = new Campaign();
 
             if (!File.Exists(path))
             {
-                Campaign.Create();
+                campaign.Create();
                 // As in Load, the recursive result is dropped and the file written by Create is
                 // read below.
                 Read();
             }
 
-            using (Stream Stream = new FileStream(path, FileMode.Open, FileAccess.Read))
+            using (Stream stream = new FileStream(path, FileMode.Open, FileAccess.Read))
             {
-                Campaign.Characters.Clear();
+                campaign.Characters.Clear();
 
-                using (BinaryReader reader = new BinaryReader(Stream))
+                using (BinaryReader reader = new BinaryReader(stream))
                 {
                     int dataCount = reader.ReadInt32();
                     for (int i = 0; i < dataCount; i++)
                     {
-                        Character Character = new Character();
-                        Character.Name = reader.ReadString();
+                        Character character = new Character();
+                        character.Name = reader.ReadString();
                         reader.ReadInt32();
-                        Character.TextureName = reader.ReadString();
-                        Character.Locked = reader.ReadBoolean();
-                        Campaign.Characters.Add(Character);
+                        character.TextureName = reader.ReadString();
+                        character.Locked = reader.ReadBoolean();
+                        campaign.Characters.Add(character);
                     }
                 }
             }
-            return Campaign;
+            return campaign;
         } 
         #endregion
         #region Save
@@ -172,19 +172,19 @@ namespace Quintessential
 
             // FileMode.Create truncates an existing file, so a failure partway through writing
             // leaves a partial campaign.
-            using (Stream Stream = new FileStream(path, FileMode.Create, FileAccess.Write))
+            using (Stream stream = new FileStream(path, FileMode.Create, FileAccess.Write))
             {
-                using (BinaryWriter writer = new BinaryWriter(Stream))
+                using (BinaryWriter writer = new BinaryWriter(stream))
                 {
                     writer.Write(Characters.Count);
-                    foreach (Character Character in Characters)
+                    foreach (Character character in Characters)
                     {
-                        writer.Write(Character.Name);
+                        writer.Write(character.Name);
                         // Placeholder int kept so the record layout matches what Load and Read
                         // skip.
                         writer.Write(-1);
-                        writer.Write(Character.TextureName);
-                        writer.Write(Character.Locked);
+                        writer.Write(character.TextureName);
+                        writer.Write(character.Locked);
                     }
                 }
             }
