@@ -102,7 +102,7 @@ namespace Quintessential
             // set up before the StateManager runs the states.
             Components.Add(new AudioManager(this));
             Components.Add(new FramesPerSecond(this));
-            Components.Add(new Ixvelia.TextureManager(this));
+            Components.Add(new TextureManager(this));
             Components.Add(new Xin(this));
             _stateManager = new StateManager(this);
             Components.Add(_stateManager);
@@ -131,20 +131,20 @@ namespace Quintessential
         protected override void Initialize()
         {
             // Settings must be loaded before the resolution below is read from them.
-            Ixvelia.Settings.Load();
+            Settings.Load();
             foreach (DisplayMode mode in _graphics.GraphicsDevice.Adapter.SupportedDisplayModes)
             {
                 // Exact float equality is used, so only modes whose ratio computes to exactly 16/9
                 // or 4/3 are kept. For example, 1920x1080 gives exactly 16/9.
                 if (mode.AspectRatio == 16f / 9f || mode.AspectRatio == 4f/3f)
                 {
-                    Ixvelia.Settings.SupportedModes.Add(mode);
+                    Settings.SupportedModes.Add(mode);
                 }
             }
             // The back buffer takes the saved resolution even if it is not one of the collected
             // modes.
-            _graphics.PreferredBackBufferWidth = Ixvelia.Settings.Resolution.X;
-            _graphics.PreferredBackBufferHeight = Ixvelia.Settings.Resolution.Y;
+            _graphics.PreferredBackBufferWidth = Settings.Resolution.X;
+            _graphics.PreferredBackBufferHeight = Settings.Resolution.Y;
             _graphics.ApplyChanges();
 
             base.Initialize();        

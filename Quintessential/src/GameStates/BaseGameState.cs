@@ -1,6 +1,7 @@
 using System;
 using Microsoft.Xna.Framework;
 using Ixvelia;
+using QuintessentialLib;
 
 namespace Quintessential.GameStates
 {
@@ -8,7 +9,7 @@ namespace Quintessential.GameStates
     {
         protected Game1 GameRef;
         protected static CardCollection _cardCollection;
-        protected static QuintessentialLib.Library _library;
+        protected static Library _library;
         protected static Random random = new Random();
         /// <summary>
         /// This cast means every state must be constructed with a Game1.

@@ -2,19 +2,21 @@ using System;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
 using Ixvelia;
+using QuintessentialLib;
 
 namespace Quintessential.GameStates
 {
     public class CampaignState : BaseGameState
     {
-        public QuintessentialLib.Library Library { get; set; }
+        public Library Library { get; set; }
 
         public Campaign Campaign { get; set; }
         Texture2D _frame;
         Texture2D _back;
         int _over = -1;
-        QuintessentialLib.Deck _deck;
+        Deck _deck;
 
         public CampaignState(Game game) : base(game)
         {
@@ -30,7 +32,7 @@ namespace Quintessential.GameStates
 
         public override void Update(GameTime gameTime)
         {
-            if (Xin.CheckKeyRelease(Microsoft.Xna.Framework.Input.Keys.Escape))
+            if (Xin.CheckKeyRelease(Keys.Escape))
             {
                 // The state is popped twice, removing this screen and the one beneath it.
                 _manager.PopState();
@@ -42,10 +44,10 @@ namespace Quintessential.GameStates
             if (_over >= 0 && !Campaign.Characters[_over].Locked && Xin.CheckMouseReleased(MouseButton.Left))
             {
                 // Each opponent's library is a content asset named after its texture name.
-                Library = GameRef.Content.Load<QuintessentialLib.Library>("Cards/" + Campaign.Characters[_over].TextureName);
+                Library = GameRef.Content.Load<Library>("Cards/" + Campaign.Characters[_over].TextureName);
                 Library.FillCards(Game1.CardCollection);
 
-                QuintessentialLib.Deck aiDeck = QuintessentialLib.Deck.FromLibrary(Library);
+                Deck aiDeck = Deck.FromLibrary(Library);
                 Library.FillCards(Game1.CardCollection);
                 // The player deck must be set with SetPlayerDeck before a character is clicked.
                 GameRef.GamePlayState.ResetBoard(_deck, aiDeck);
@@ -94,7 +96,7 @@ namespace Quintessential.GameStates
             base.Draw(gameTime);
         }
 
-        internal void SetPlayerDeck(QuintessentialLib.Deck deck)
+        internal void SetPlayerDeck(Deck deck)
         {
             _deck = deck;
         }

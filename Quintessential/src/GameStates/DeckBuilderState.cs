@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
 using Ixvelia;
 using QuintessentialLib;
 
@@ -108,7 +109,7 @@ namespace Quintessential.GameStates
             }
 
 
-            if (Xin.CheckKeyRelease(Microsoft.Xna.Framework.Input.Keys.Right) ||
+            if (Xin.CheckKeyRelease(Keys.Right) ||
                 (_rightDestination.Scale().Contains(Xin.MouseAsPoint) && Xin.CheckMouseReleased(MouseButton.Left)))
             {
                 ++_page;
@@ -121,7 +122,7 @@ namespace Quintessential.GameStates
                 }
             }
 
-            if (Xin.CheckKeyRelease(Microsoft.Xna.Framework.Input.Keys.Left) ||
+            if (Xin.CheckKeyRelease(Keys.Left) ||
                 (_leftDestination.Scale().Contains(Xin.MouseAsPoint) && Xin.CheckMouseReleased(MouseButton.Left)))
             {
                 --_page;
@@ -132,13 +133,13 @@ namespace Quintessential.GameStates
             }
 
             if ((Xin.CheckMouseReleased(MouseButton.Left) && _loadDestination.Scale().Contains(Xin.MouseAsPoint)) ||
-                Xin.CheckKeyRelease(Microsoft.Xna.Framework.Input.Keys.F2))
+                Xin.CheckKeyRelease(Keys.F2))
             {
                 _manager.PushState(GameRef.LoadDeckState);
                 GameRef.LoadDeckState.State = SelectionState.Editor;
             }
 
-            if (Xin.CheckKeyRelease(Microsoft.Xna.Framework.Input.Keys.Escape))
+            if (Xin.CheckKeyRelease(Keys.Escape))
             {
                 foreach (Card card in Deck)
                 {
@@ -148,7 +149,7 @@ namespace Quintessential.GameStates
                 _manager.PopState();
             }
 
-            if (Xin.CheckKeyRelease(Microsoft.Xna.Framework.Input.Keys.F1) && Deck.Count == 13)
+            if (Xin.CheckKeyRelease(Keys.F1) && Deck.Count == 13)
             {
                 _manager.PushState(GameRef.SaveDeckState);
                 GameRef.SaveDeckState.Deck = new Deck(Deck);

@@ -63,7 +63,7 @@ namespace QuintessentialLib
 			documents = Path.Combine(documents + "/Quintessential/");
 			documents = Path.Combine(documents + _slots[slot]);
 
-			if (!System.IO.File.Exists(documents))
+			if (!File.Exists(documents))
 			{
 				return null;
 			}

@@ -102,7 +102,7 @@ namespace QuintessentialLib
 			
 			// On first run this writes the starter library, reloads it and writes a random deck to
 			// slot 0 before the read below.
-			if (!System.IO.File.Exists(documents))
+			if (!File.Exists(documents))
 			{
 				CreateLibrary();
 				// The recursive load finds the file just written, so it does not loop.
