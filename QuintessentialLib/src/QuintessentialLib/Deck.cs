@@ -38,10 +38,10 @@ namespace QuintessentialLib
 
 		public void Save(int slot)
 		{
-			string documents = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-			documents = Path.Combine(documents + "/Quintessential/");
+			string path = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+			path += "/Quintessential/";
 
-			using (Stream file = new FileStream(documents + _slots[slot], FileMode.Create, FileAccess.Write))
+			using (Stream file = new FileStream(path + _slots[slot], FileMode.Create, FileAccess.Write))
 			using (BinaryWriter writer = new BinaryWriter(file))
 			{
 				
@@ -57,17 +57,17 @@ namespace QuintessentialLib
 		public static Deck Load(CardCollection cardCollection, int slot)
 		{
 			Deck deck = new Deck();
-			string documents = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+			string path = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
 			// The slot file sits in the Quintessential folder; slot must be 0 to 9 to index
 			// _slots.
-			documents = Path.Combine(documents + "/Quintessential/");
-			documents = Path.Combine(documents + _slots[slot]);
+			path += "/Quintessential/";
+			path += _slots[slot];
 
-			if (!File.Exists(documents))
+			if (!File.Exists(path))
 			{
 				return null;
 			}
-			using (Stream file = new FileStream(documents, FileMode.Open, FileAccess.Read))
+			using (Stream file = new FileStream(path, FileMode.Open, FileAccess.Read))
 			using (BinaryReader reader = new BinaryReader(file))
 			{
 				for (int i = 0; i < 13; i++)

@@ -95,14 +95,14 @@ namespace QuintessentialLib
 
 		public static Library Load(CardCollection cardCollection)
 		{
-			string documents = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-			documents = Path.Combine(documents + "/Quintessential");
-			documents = Path.Combine(documents + "/library.lib");
+			string path = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+			path += "/Quintessential";
+			path += "/library.lib";
 			Library library = new Library();
 			
 			// On first run this writes the starter library, reloads it and writes a random deck to
 			// slot 0 before the read below.
-			if (!File.Exists(documents))
+			if (!File.Exists(path))
 			{
 				CreateLibrary();
 				// The recursive load finds the file just written, so it does not loop.
@@ -113,7 +113,7 @@ namespace QuintessentialLib
 
 			try
 			{
-				using (Stream file = new FileStream(documents, FileMode.Open, FileAccess.Read))
+				using (Stream file = new FileStream(path, FileMode.Open, FileAccess.Read))
 				using (BinaryReader reader = new BinaryReader(file))
 				{
 					int libraryCount = reader.ReadInt32();
@@ -191,18 +191,18 @@ namespace QuintessentialLib
 
 		public void Save()
 		{
-			string documents = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-			documents = Path.Combine(documents + "/Quintessential");
+			string path = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+			path += "/Quintessential";
 			// Created here so that the starter library write can also hold the deck slots.
-			if (!Directory.Exists(documents))
+			if (!Directory.Exists(path))
 			{
-				Directory.CreateDirectory(documents);
+				Directory.CreateDirectory(path);
 			}
-			documents = Path.Combine(documents + "/library.lib");
+			path += "/library.lib";
 
 			try
 			{
-				using (Stream file = new FileStream(documents, FileMode.Create, FileAccess.Write))
+				using (Stream file = new FileStream(path, FileMode.Create, FileAccess.Write))
 				using (BinaryWriter writer = new BinaryWriter(file))
 				{
 					writer.Write(_library.Count);
