@@ -246,7 +246,7 @@ namespace Quintessential.GameStates
         {
             base.Show();
             // Every slot is read again on each Show, so changes saved elsewhere appear here.
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < _slots.Length; i++)
                 _slots[i] = Deck.Load(Game1.CardCollection,i);
         }
         
@@ -256,7 +256,7 @@ namespace Quintessential.GameStates
         {
             base.Hide();
             // Only filled slots are written back. Empty slots are left as they are.
-            for (var i =0; i<10;i++)
+            for (var i =0; i<_slots.Length;i++)
                 if( _slots[i] != null )
                     _slots[i].Save(i);
         }

@@ -190,7 +190,7 @@ namespace Quintessential.GameStates
         {
             base.Show();
             // Reloads every slot from storage whenever the screen is shown.
-            for(var i =0; i<10;i++)
+            for(var i =0; i<_slots.Length;i++)
                 _slots[i] = Deck.Load(Game1.CardCollection,i);
         }
 
@@ -199,7 +199,7 @@ namespace Quintessential.GameStates
         {
             base.Hide();
             // Writes every filled slot back on hide. Empty slots are skipped.
-            for(var i=0;i<10;i++)
+            for(var i=0;i<_slots.Length;i++)
                 if( _slots[i] != null )
                     _slots[i].Save(i);
         }
