@@ -20,11 +20,11 @@ namespace CardCreator
             // Indented output keeps the saved XML readable and easy to diff by hand.
             XmlWriterSettings settings = new XmlWriterSettings();
             settings.Indent = true;
-            using (XmlWriter stream = XmlWriter.Create(filename, settings))
+            using (XmlWriter writer = XmlWriter.Create(filename, settings))
             {
                 // The null reference path means no relative paths are resolved against the file's
                 // location.
-                IntermediateSerializer.Serialize(stream, data, null);
+                IntermediateSerializer.Serialize(writer, data, null);
             }
         }
 

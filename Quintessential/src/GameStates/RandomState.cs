@@ -41,11 +41,11 @@ namespace Quintessential.GameStates
 
 
             Library.FillCards(Game1.CardCollection);
-            var d = Deck.FromLibrary(Library);
+            var aiDeck = Deck.FromLibrary(Library);
             Library.FillCards(Game1.CardCollection);
             // The player's deck goes first and the opponent deck built from the library goes
             // second.
-            GameRef.GamePlayState.ResetBoard(deck, d);
+            GameRef.GamePlayState.ResetBoard(deck, aiDeck);
             GameRef.GamePlayState.Library = Library;
             GameRef.GamePlayState.IsCampaign = false;
             GameRef.GamePlayState.Character = index;
